@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using GallaTor.Authorization.DTOs;
-using GallaTor.Core.Primitives;
 using GallaTor.Domain.Authentication.DTOs;
 using GallaTor.Domain.Authorization.StrongIds;
+using GallaTor.Web.Api.Authentication.Jwt.Login;
 using GallaTor.Messaging;
 using GallaTor.Messaging.Abstractions;
 using GallaTor.Web.Api;
@@ -95,11 +95,36 @@ public sealed class AuthApiModule : BaseApiModule
     /// </summary>
     protected override void AddEndpoints(RouteGroupBuilder moduleGroup)
     {
+        MapLoginEndpoints(moduleGroup);
         MapApplicationsEndpoints(moduleGroup);
         MapUsersEndpoints(moduleGroup);
         MapRessourcesEndpoints(moduleGroup);
         MapRolesEndpoints(moduleGroup);
         MapPermissionsEndpoints(moduleGroup);
+    }
+
+    private static void MapLoginEndpoints(IEndpointRouteBuilder app)
+    {
+        // Only this group calls AllowAnonymous, so login is reachable before any token exists.
+        RouteGroupBuilder group = app.MapGroup("/login")
+            .WithTags("-- Login --")
+            .AllowAnonymous();
+
+        _ = group.MapPost(
+                "/",
+                async ([FromBody] LoginRequest data, IAppMessenger messenger, HttpContext context) =>
+                {
+                    // A login failure reaches ToJwtTokenResult as a failed result, not as an exception.
+                    var result = await messenger.SendAsync(new JwtLoginCommand(data));
+
+                    // Declared as text/plain with a string body, so a client receives the token
+                    // itself, not a JSON object. Changing the shape here breaks every caller that
+                    // reads the raw body as the token.
+                    return result.ToJwtTokenResult(context);
+                })
+            .WithName("Login")
+            .WithSummary("Permet d'authentifier un utilisateur sur une application par le biais de la délivrance d'un JWT Token")
+            .Produces<string>(contentType: "text/plain");
     }
 
     private void MapPermissionsEndpoints(IEndpointRouteBuilder app)

@@ -1,14 +1,12 @@
 using GallaTor.Authorization.DataModels;
 using GallaTor.Authorization.DTOs;
 using GallaTor.Authorization.Errors;
-using GallaTor.Authorization.Validation;
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
 using GallaTor.Domain.Repositories;
 using GallaTor.Mapping;
 using GallaTor.Messaging.Abstractions;
 using Lordaren.InfraElevage.Auth.Messaging.Applications;
-using Lordaren.InfraElevage.Auth.Validation;
 using Lordaren.Auth.Repositories;
 
 namespace Lordaren.InfraElevage.Auth.Handlers.Applications;
@@ -31,11 +29,11 @@ public sealed class CreateApplicationCommandHandler(IApplicationRepository appli
 
         // A null result means the insert did not produce a stored record; that case becomes the
         // save error below.
-        Application? application = await applicationRepository.InsertGetDataModelAsync(Application.Create(data.Nom, data.Code), cancellationToken);
+        Application newApplication = Application.Create(data.Nom, data.Code);
+        Application? application = await applicationRepository.InsertGetDataModelAsync(newApplication, cancellationToken);
         if(application is null)
         {
-            // Here application is always null, so the error receives no data model.
-            return AppResult.Failure<ApplicationResponse>(DataModelErrors.SaveError(RepositoryOperations.Create, application));
+            return AppResult.Failure<ApplicationResponse>(DataModelErrors.SaveError(RepositoryOperations.Insert, newApplication));
         }                        
 
         return AppResult.Success<ApplicationResponse>(mapper.Map<ApplicationResponse>(application));

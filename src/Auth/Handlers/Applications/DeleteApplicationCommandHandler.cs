@@ -1,7 +1,6 @@
 using GallaTor.Authorization.DataModels;
 using GallaTor.Authorization.DTOs;
 using GallaTor.Authorization.Errors;
-using GallaTor.Authorization.Validation;
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
 using GallaTor.Domain.Repositories;
@@ -9,7 +8,6 @@ using GallaTor.Mapping;
 using GallaTor.Messaging.Abstractions;
 using Lordaren.InfraElevage.Auth.Messaging.Applications;
 using Lordaren.Auth.Repositories;
-using Lordaren.InfraElevage.Auth.Validation;
 
 namespace Lordaren.InfraElevage.Auth.Handlers.Applications;
 

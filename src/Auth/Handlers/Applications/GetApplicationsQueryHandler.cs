@@ -1,7 +1,6 @@
 using GallaTor.Authorization.DataModels;
 using GallaTor.Authorization.DTOs;
 using GallaTor.Authorization.Errors;
-using GallaTor.Authorization.Validation;
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
 using GallaTor.Mapping;

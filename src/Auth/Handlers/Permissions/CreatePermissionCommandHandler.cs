@@ -43,7 +43,7 @@ public sealed class CreatePermissionCommandHandler(IPermissionRepository permiss
         PermissionSet? result = await permissionRepository.InsertGetDataModelAsync(newPermission, cancellationToken);
         // A null from the insert is returned as a save error holding the unsaved permission set.
         if (result is null)
-            return AppResult.Failure<PermissionResponse>(DataModelErrors.SaveError(RepositoryOperations.INSERT, newPermission));
+            return AppResult.Failure<PermissionResponse>(DataModelErrors.SaveError(RepositoryOperations.Insert, newPermission));
         return AppResult.Success(mapper.Map<PermissionResponse>(result));
     }
 }

@@ -24,7 +24,7 @@ public sealed class DeletePermissionCommandHandler(IPermissionRepository permiss
 
         // A false result from the delete becomes a save error carrying the loaded permission set.
         if (!await permissionRepository.DeleteAsync(command.Id, cancellationToken))
-            return AppResult.Failure(DataModelErrors.SaveError(RepositoryOperations.DELETE, permission, command.Id));
+            return AppResult.Failure(DataModelErrors.SaveError(RepositoryOperations.Delete, permission, command.Id));
         return AppResult.Success();
     }
 }

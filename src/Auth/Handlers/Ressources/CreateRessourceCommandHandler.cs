@@ -34,7 +34,7 @@ public sealed class CreateRessourceCommandHandler(IRessourceRepository ressource
         // A null from the insert is reported as a save error carrying the unsaved model rather
         // than thrown.
         if (result is null)
-            return AppResult.Failure<RessourceResponse>(DataModelErrors.SaveError(RepositoryOperations.INSERT, newRessource));
+            return AppResult.Failure<RessourceResponse>(DataModelErrors.SaveError(RepositoryOperations.Insert, newRessource));
         return AppResult.Success(mapper.Map<RessourceResponse>(result));
     }
 }

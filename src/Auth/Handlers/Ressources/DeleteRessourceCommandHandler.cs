@@ -30,7 +30,7 @@ public sealed class DeleteRessourceCommandHandler(IRessourceRepository ressource
         // A false return from the delete becomes a save error that carries the loaded resource and
         // its id.
         if (!await ressourceRepository.DeleteAsync(command.Id, cancellationToken))
-            return AppResult.Failure(DataModelErrors.SaveError(RepositoryOperations.DELETE, ressource, command.Id));
+            return AppResult.Failure(DataModelErrors.SaveError(RepositoryOperations.Delete, ressource, command.Id));
         return AppResult.Success();
     }
 }

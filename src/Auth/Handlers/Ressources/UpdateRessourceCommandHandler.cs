@@ -38,7 +38,7 @@ public sealed class UpdateRessourceCommandHandler(IRessourceRepository ressource
         ressource.Update(appId, data.Code, data.Libelle);
         Ressource? result = await ressourceRepository.UpdateGetDataModelAsync(ressource, cancellationToken);
         if (result is null)
-            return AppResult.Failure<RessourceResponse>(DataModelErrors.SaveError(RepositoryOperations.UPDATE, ressource, command.Id));
+            return AppResult.Failure<RessourceResponse>(DataModelErrors.SaveError(RepositoryOperations.Update, ressource, command.Id));
         return AppResult.Success(mapper.Map<RessourceResponse>(result));
     }
 }

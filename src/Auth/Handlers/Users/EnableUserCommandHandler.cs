@@ -43,7 +43,7 @@ public sealed class EnableUserCommandHandler(
 
         // The same method both enables and disables, driven by the command flag, so repeating a
         // request leaves the state unchanged.
-        user.Activate(command.Enable);
+        user.Activate(command.IsEnabled);
 
         // The response is mapped from the record the repository returns, not from the local
         // object, so it reflects what was stored.

@@ -1,0 +1,4 @@
+// Remplacement écrit à partir des appelants : identifiant fort.
+namespace GallaTor.Domain.Authorization.StrongIds;
+
+public sealed record RessourceId(int Value);
