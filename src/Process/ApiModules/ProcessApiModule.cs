@@ -1,4 +1,3 @@
-using GallaTor.Core.Abstractions.Context;
 using GallaTor.Domain.Authorization.StrongIds;
 using GallaTor.Extensions;
 using GallaTor.Messaging;

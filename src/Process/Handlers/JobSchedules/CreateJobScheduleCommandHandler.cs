@@ -1,6 +1,7 @@
 using GallaTor.Authorization.Errors;
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
+using GallaTor.Domain.Repositories;
 using GallaTor.Messaging.Abstractions;
 using Lordaren.InfraElevage.Process.DataModels;
 using Lordaren.InfraElevage.Process.DTOs;

@@ -1,5 +1,6 @@
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
+using GallaTor.Domain.Repositories;
 using GallaTor.Messaging.Abstractions;
 using Lordaren.InfraElevage.Process.DataModels;
 using Lordaren.InfraElevage.Process.Errors;

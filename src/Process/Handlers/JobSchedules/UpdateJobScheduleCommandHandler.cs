@@ -1,6 +1,7 @@
 using GallaTor.Authorization.Errors;
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
+using GallaTor.Domain.Repositories;
 using GallaTor.Messaging.Abstractions;
 using Lordaren.InfraElevage.Process.DataModels;
 using Lordaren.InfraElevage.Process.DTOs;
@@ -63,7 +64,7 @@ public sealed class UpdateJobScheduleCommandHandler(
 		JobSchedule? updated = await jobSchedulesRepository.UpdateGetDataModelAsync(jobSchedule, userId, cancellationToken);
         if (updated is null)
         {
-            return AppResult.Failure<JobScheduleResponse>(DataModelErrors.SaveError(RepositoryOperations.Update, updated, command.Id));
+            return AppResult.Failure<JobScheduleResponse>(DataModelErrors.SaveError(RepositoryOperations.Update, jobSchedule, command.Id));
         }
 
         return AppResult.Success(mapper.Map<JobScheduleResponse>(updated));

@@ -42,7 +42,7 @@ public sealed class PutJobTypeCommandHandler(
             JobType? inserted = await jobTypesRepository.InsertGetDataModelWithPkAsync(newJobType, cancellationToken);
             if (inserted is null)
             {
-                return AppResult.Failure<JobTypeResponse>(DataModelErrors.SaveError(RepositoryOperations.Insert, inserted));
+                return AppResult.Failure<JobTypeResponse>(DataModelErrors.SaveError(RepositoryOperations.Insert, newJobType));
             }
 
             return AppResult.Success(mapper.Map<JobTypeResponse>(inserted));
@@ -53,7 +53,7 @@ public sealed class PutJobTypeCommandHandler(
         JobType? updated = await jobTypesRepository.UpdateGetDataModelAsync(newJobType, cancellationToken);
         if (updated is null)
         {
-            return AppResult.Failure<JobTypeResponse>(DataModelErrors.SaveError(RepositoryOperations.Update, updated, command.Id));
+            return AppResult.Failure<JobTypeResponse>(DataModelErrors.SaveError(RepositoryOperations.Update, newJobType, command.Id));
         }
 
         return AppResult.Success(mapper.Map<JobTypeResponse>(updated));

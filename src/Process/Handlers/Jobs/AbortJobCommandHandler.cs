@@ -1,5 +1,6 @@
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
+using GallaTor.Domain.Repositories;
 using GallaTor.Messaging.Abstractions;
 using Lordaren.InfraElevage.Process.DataModels;
 using Lordaren.InfraElevage.Process.DTOs;
@@ -54,7 +55,7 @@ public sealed class AbortJobCommandHandler(
         Job? updated = await jobsRepository.UpdateGetDataModelAsync(job, cancellationToken);
         if (updated is null)
         {
-            return AppResult.Failure<JobResponse>(DataModelErrors.SaveError(RepositoryOperations.Update, updated, command.JobId));
+            return AppResult.Failure<JobResponse>(DataModelErrors.SaveError(RepositoryOperations.Update, job, command.JobId));
         }
 
         return AppResult.Success(mapper.Map<JobResponse>(updated));
