@@ -1,0 +1,17 @@
+namespace Lordaren.InfraElevage.MajIC.DTOs;
+
+/// <summary>
+/// Données de modification d'un élément MajIC.
+/// </summary>
+public sealed record ElementUpdateRequest
+{
+    public string Titre { get; init; } = string.Empty;
+    public int NumColonne { get; init; }
+    public int NumLigne { get; init; }
+    public string? Description { get; init; }
+    public string? ProcDebut { get; init; }
+    public string? ProcFin { get; init; }
+    public int ModeRechargement { get; init; }
+    public string? BDProcDebut { get; init; }
+    public string? BDProcFin { get; init; }
+}
