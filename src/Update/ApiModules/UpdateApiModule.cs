@@ -162,7 +162,7 @@ public sealed class UpdateApiModule : BaseApiModule
 			.WithName("UpdaterDownload")
 			.WithSummary(
 				"Permet de télécharger le dernier exécutable du programme de mise à jour des applications.")
-			.Produces(contentType: "application/octet-stream")
+			.Produces(200, contentType: "application/octet-stream")
 			.AllowAnonymous();
 
 		// isRelease stays nullable, so omitting it differs from sending false.

@@ -61,7 +61,7 @@ public sealed class UpdateCheckCommandHandler : IAppCommandHandler<UpdateCheckCo
         var needsUpdate = false;
         var version = string.Empty;
         var appExePath = string.Empty;
-        List<UpdateFileInstructionDto>? resUpdates = null;
+        IReadOnlyCollection<UpdateFileInstructionDto>? resUpdates = null;
 
         if (request.RequestId != Guid.Empty)
         {

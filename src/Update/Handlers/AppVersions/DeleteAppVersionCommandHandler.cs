@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
+using GallaTor.Domain.Repositories;
 using GallaTor.Messaging.Abstractions;
 using Lordaren.InfraElevage.Update.Errors;
 using Lordaren.InfraElevage.Update.Messaging.AppVersions;

@@ -5,6 +5,7 @@ using Lordaren.Auth.Repositories;
 using GallaTor.Authorization.Errors;
 using GallaTor.Domain.Errors;
 using GallaTor.Domain.Primitives;
+using GallaTor.Domain.Repositories;
 using GallaTor.Domain.Update.DataModels;
 using GallaTor.Extensions;
 using GallaTor.Mapping;
