@@ -49,10 +49,11 @@ public sealed class InfraElevageDbContext(DbContextOptions<InfraElevageDbContext
         modelBuilder.ApplyConfigurationsFromAssembly(typeof(InfraElevageDbContext).Assembly);
 
         // Une clé d'un seul identifiant fort entier est générée par la base, sauf valeur donnée.
+        var strongIds = StrongIds.Find(Assemblies).ToHashSet();
         foreach (var key in modelBuilder.Model.GetEntityTypes().Select(e => e.FindPrimaryKey()))
         {
-            if (key?.Properties is [var property] && property.ClrType.GetProperty("Value")?.PropertyType == typeof(int)
-                && StrongIds.Find(Assemblies).Contains(property.ClrType))
+            if (key?.Properties is [var property] && strongIds.Contains(property.ClrType)
+                && property.ClrType.GetProperty("Value")!.PropertyType == typeof(int))
                 property.ValueGenerated = ValueGenerated.OnAdd;
         }
     }

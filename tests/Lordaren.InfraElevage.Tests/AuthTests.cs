@@ -81,7 +81,7 @@ public sealed class AuthTests(ApiFixture api) : IClassFixture<ApiFixture>
     }
 
     [Fact]
-    public async Task Users_ChangePasswordRules_AndDeleteRefusesTheSystemUser()
+    public async Task Users_ChangePasswordRules_AndDeleteRefusesTheSystemUserAndAUserInUse()
     {
         var client = await api.LoginAsync();
         var carol = (await client.PostJsonAsync("/auth/v1/users", User("carol"))).Id();
@@ -97,8 +97,11 @@ public sealed class AuthTests(ApiFixture api) : IClassFixture<ApiFixture>
         Assert.Equal(HttpStatusCode.OK, await LoginStatusAsync("carol", "new1"));
 
         await client.DeleteJsonAsync("/auth/v1/users/1", HttpStatusCode.Forbidden);
-        await client.DeleteJsonAsync($"/auth/v1/users/{carol}");
-        await client.GetJsonAsync($"/auth/v1/users/{carol}", HttpStatusCode.NotFound);
+        // Carol a écrit une donnée : elle est utilisée et reste.
+        await (await api.LoginAsync("carol", "new1")).PutJsonAsync("/majic/v1/programmes/CAROL", new { description = "d" }, HttpStatusCode.OK);
+        await client.DeleteJsonAsync($"/auth/v1/users/{carol}", HttpStatusCode.Conflict);
+        await client.DeleteJsonAsync($"/auth/v1/users/{ad}");
+        await client.GetJsonAsync($"/auth/v1/users/{ad}", HttpStatusCode.NotFound);
     }
 
     [Fact]
