@@ -18,14 +18,6 @@ public sealed class ProgElementsRepository(DbContext context) : BaseRepository<P
     public async Task<bool> DeleteAllByProgrammeAsync(ProgrammeId progId, CancellationToken cancellationToken)
     {
         Set.RemoveRange(await Set.Where(pe => pe.ProgId == progId).ToListAsync(cancellationToken));
-        try
-        {
-            await Context.SaveChangesAsync(cancellationToken);
-            return true;
-        }
-        catch (DbUpdateException)
-        {
-            return false;
-        }
+        return await TrySaveChangesAsync(cancellationToken);
     }
 }

@@ -125,7 +125,10 @@ public abstract class BaseRepository<TDataModel, TId>(DbContext context) : IBase
         return false;
     }
 
-    private async Task<bool> SaveAsync(TDataModel dataModel, CancellationToken cancellationToken)
+    /// <summary>
+    /// Enregistre les changements suivis ; faux quand la base les refuse.
+    /// </summary>
+    protected async Task<bool> TrySaveChangesAsync(CancellationToken cancellationToken)
     {
         try
         {
@@ -134,8 +137,15 @@ public abstract class BaseRepository<TDataModel, TId>(DbContext context) : IBase
         }
         catch (DbUpdateException)
         {
-            Context.Entry(dataModel).State = EntityState.Detached;
             return false;
         }
+    }
+
+    private async Task<bool> SaveAsync(TDataModel dataModel, CancellationToken cancellationToken)
+    {
+        if (await TrySaveChangesAsync(cancellationToken))
+            return true;
+        Context.Entry(dataModel).State = EntityState.Detached;
+        return false;
     }
 }
