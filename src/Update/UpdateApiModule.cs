@@ -187,7 +187,7 @@ namespace Lordaren.InfraElevage.Update
             update
                 .MapGet("/updater", async (ISender sender, HttpContext context) =>
                 {
-                    Result<FileResult> res = await Result.Create(new DownloadUpdaterQurey())
+                    Result<FileResult> res = await Result.Create(new DownloadUpdaterQuery())
                                                          .BindAsync(_ => sender.Send(_));
 
                     return res.ToGetFileResult(context);

@@ -3,6 +3,9 @@ using System.Net.Http.Json;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using Lordaren.Apps.BackendApi;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
 
 namespace Lordaren.InfraElevage.Tests;
 
@@ -129,7 +132,10 @@ public sealed class UpdateTests(ApiFixture fixture) : IClassFixture<ApiFixture>
             && u.GetProperty("fileId").GetInt32() > 0);
         Assert.Contains(updates, u => u.GetProperty("action").GetString() == "Remove" && u.GetProperty("fileFullName").GetString() == "old.dll");
 
-        var token = Decrypt(res.GetProperty("startToken").GetString()!, $"UPCHK|{requestId}|C:\\Apps\\UPCHK");
+        // Le jeton ne se déchiffre pas avec la seule demande : il y faut la clé du serveur.
+        Assert.ThrowsAny<Exception>(() => Decrypt(res.GetProperty("startToken").GetString()!, $"UPCHK|{requestId}|C:\\Apps\\UPCHK"));
+        var key = fixture.Services.GetRequiredService<IOptions<BackendApiSettings>>().Value.StartTokenKey;
+        var token = Decrypt(res.GetProperty("startToken").GetString()!, $"{key}|UPCHK|{requestId}|C:\\Apps\\UPCHK");
         Assert.Equal("UPCHK", token.GetProperty("Application").GetProperty("Code").GetString());
         Assert.Equal("ad-generic", token.GetProperty("AdGenericPassword").GetString());
 
@@ -137,7 +143,7 @@ public sealed class UpdateTests(ApiFixture fixture) : IClassFixture<ApiFixture>
         var bare = await CheckAsync(anonymous, "UPCHK", Guid.Empty, []);
         Assert.False(bare.GetProperty("needsUpdate").GetBoolean());
         Assert.Equal(JsonValueKind.Null, bare.GetProperty("updates").ValueKind);
-        Assert.Equal("UPCHK", Decrypt(bare.GetProperty("startToken").GetString()!, $"UPCHK|{Guid.Empty}|C:\\Apps\\UPCHK")
+        Assert.Equal("UPCHK", Decrypt(bare.GetProperty("startToken").GetString()!, $"{key}|UPCHK|{Guid.Empty}|C:\\Apps\\UPCHK")
             .GetProperty("Application").GetProperty("Code").GetString());
         await CheckAsync(anonymous, "NOAPP", requestId, [], HttpStatusCode.NotFound);
     }

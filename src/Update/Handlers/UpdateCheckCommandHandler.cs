@@ -91,7 +91,7 @@ public sealed class UpdateCheckCommandHandler : IAppCommandHandler<UpdateCheckCo
 
         // 4. Encrypter la responce
         var dataStr = JsonSerializer.Serialize(new StartTokenResponse(mapper.Map<ApplicationResponse>(application), sysSettings.Value.AdGenericPassword));
-        var encrypted = CryptoHelper.Encrypt(dataStr, request.ApplicationCode, request.RequestId, request.AppBaseInstallPath);
+        var encrypted = CryptoHelper.Encrypt(dataStr, settings.Value.StartTokenKey, request.ApplicationCode, request.RequestId, request.AppBaseInstallPath);
         return AppResult.Success(new UpdateCheckResponse()
         {
             NeedsUpdate = needsUpdate,
