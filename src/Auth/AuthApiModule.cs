@@ -477,8 +477,7 @@ public sealed class AuthApiModule : BaseApiModule
 			.Produces((int)StatusCodes.Status204NoContent);
 
 		// The id here is a role id, wrapped in RoleId, not a ressource id, despite sitting under
-		// /ressources. Produces declares a single RessourceResponse while the handler returns a
-		// collection, so generated clients expect the wrong shape.
+		// /ressources.
 		_ = group.MapGet("/dispo/{id:int}", async (int id, ISender sender, HttpContext context) =>
 		{
 			Result<IReadOnlyCollection<RessourceResponse>> result = await Result.Create(new GetRessourcesDispoRoleQuery(new RoleId(id)))
@@ -488,6 +487,6 @@ public sealed class AuthApiModule : BaseApiModule
 		})
 			.WithName("Ressources_DispoForRole")
 			.WithSummary("Permet de récupérer toutes les ressources d'application qui peuvent être affectées à un rôle au travers d'un jeu de permissions.")
-			.Produces<RessourceResponse>();
+			.Produces<IReadOnlyCollection<RessourceResponse>>();
 	}
 }

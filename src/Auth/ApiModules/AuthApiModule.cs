@@ -287,7 +287,7 @@ public sealed class AuthApiModule : BaseApiModule
                     var res = await messenger.SendAsync(new GetRessourcesDispoRoleQuery(new RoleId(id)));
                     return res.ToGetResult(context);
                 })
-            .Produces<RessourceResponse>(StatusCodes.Status200OK)
+            .Produces<IReadOnlyCollection<RessourceResponse>>(StatusCodes.Status200OK)
             .WithName("Ressources_DispoForRole")
             .WithSummary("Permet de récupérer toutes les ressources d'application qui peuvent être affectées à un rôle au travers d'un jeu de permissions.");
     }
