@@ -132,10 +132,10 @@ public sealed class AuthApiModule : BaseApiModule
         var group = app.MapGroup("/permissions").WithTags(BuildTag("Permissions"));
 
         group.MapPost("/",
-            async ([FromBody] CreatePermissionRequest role, IAppMessenger messenger,
+            async ([FromBody] CreatePermissionRequest permission, IAppMessenger messenger,
                     HttpContext context) =>
                 {
-                    var res = await messenger.SendAsync(new CreatePermissionCommand(role));
+                    var res = await messenger.SendAsync(new CreatePermissionCommand(permission));
                     return res.ToCreatedAtRoute(context, "Permissions_GetById", () => new { id = res.Value.Id });
                 })
             .Produces<PermissionResponse>(StatusCodes.Status201Created)
