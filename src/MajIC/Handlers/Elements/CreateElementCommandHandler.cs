@@ -37,7 +37,7 @@ public sealed class CreateElementCommandHandler : IAppCommandHandler<CreateEleme
 
         // Type 1 builds a title panel from title and position only; any other value builds a full
         // element, so description, procedures and mode are ignored for type 1.
-        if (request.TypePanel == 1)
+        if (request.TypePanel == Element.TypeTitre)
         {
             element = Element.CreateTitre(request.Titre, request.NumColonne, request.NumLigne);
         }

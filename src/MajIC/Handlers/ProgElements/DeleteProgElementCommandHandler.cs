@@ -23,9 +23,9 @@ namespace Lordaren.InfraElevage.MajIC.Handlers.ProgElements
             var id = new ProgElementId(command.ProgId, command.ElemId);
             // The link is read first so a missing pair is reported as not found rather than as a
             // failed delete, and so the save error can carry the record.
-            var prog = await _progElementsRepository.GetByIdAsync(id, cancellationToken);
+            var progElem = await _progElementsRepository.GetByIdAsync(id, cancellationToken);
 
-            if (prog is null)
+            if (progElem is null)
             {
                 return AppResult.Failure(MajIcErrors.ProgElement.NotFound(id: id));
             }
@@ -37,7 +37,7 @@ namespace Lordaren.InfraElevage.MajIC.Handlers.ProgElements
             return !deleted
                 ? AppResult.Failure(DataModelErrors.SaveError(
                     operation: RepositoryOperations.Delete,
-                    dataModel: prog,
+                    dataModel: progElem,
                     id: id))
                 : AppResult.Success();
         }
