@@ -20,8 +20,8 @@ public sealed class DeleteJobTypeCommandHandler(IJobTypesRepository jobTypesRepo
 	{
 		// The type is loaded first so a missing id gives NotFound rather than a delete failure,
 		// and so the entity can be reported if saving fails.
-		var job = await jobTypesRepository.GetByIdAsync(command.Id, cancellationToken);
-		if (job is null) return AppResult.Failure(ProcessErrors.JobType.NotFound(command.Id));
+		var jobType = await jobTypesRepository.GetByIdAsync(command.Id, cancellationToken);
+		if (jobType is null) return AppResult.Failure(ProcessErrors.JobType.NotFound(command.Id));
 
 		bool isUsed = await jobTypesRepository.IsUsedAsync(command.Id, cancellationToken);
 		// Deletion is refused while the type is still referenced; the check and the delete are
@@ -32,6 +32,6 @@ public sealed class DeleteJobTypeCommandHandler(IJobTypesRepository jobTypesRepo
 		// A false return from the repository becomes a save error carrying the entity and its id.
 		return result ? 
 			AppResult.Success() : 
-			AppResult.Failure(DataModelErrors.SaveError(RepositoryOperations.Delete, job, command.Id));
+			AppResult.Failure(DataModelErrors.SaveError(RepositoryOperations.Delete, jobType, command.Id));
 	}
 }
