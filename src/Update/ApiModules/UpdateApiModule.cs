@@ -29,7 +29,7 @@ public sealed class UpdateApiModule : BaseApiModule
 			)
 			.WithName("AppFiles_GetById")
 			.WithSummary("Permet de télécharger un fichier d'application selon son identifiant unique.")
-			.Produces(200, contentType: "application/octet-stream")
+			.Produces(StatusCodes.Status200OK, contentType: "application/octet-stream")
 			.AllowAnonymous();
 	}
 
@@ -77,7 +77,7 @@ public sealed class UpdateApiModule : BaseApiModule
 			)
 			.WithName("AppVersions_Register")
 			.WithSummary("Permet de référencer une nouvelle version d'application.")
-			.Produces<AppVersionResponse>(201)
+			.Produces<AppVersionResponse>(StatusCodes.Status201Created)
 			;
 		// Enable and disable send the same command and differ only in the boolean flag.
 		appVersions
@@ -113,7 +113,7 @@ public sealed class UpdateApiModule : BaseApiModule
 				(await messenger.SendAsync(new DeleteAppVersionCommand(new(id)))).ToDeleteResult(context))
 			.WithName("AppVersions_Delete")
 			.WithSummary("Permet de supprimer une version d'application.")
-			.Produces(204)
+			.Produces(StatusCodes.Status204NoContent)
 			;
 	}
 
@@ -162,7 +162,7 @@ public sealed class UpdateApiModule : BaseApiModule
 			.WithName("UpdaterDownload")
 			.WithSummary(
 				"Permet de télécharger le dernier exécutable du programme de mise à jour des applications.")
-			.Produces(200, contentType: "application/octet-stream")
+			.Produces(StatusCodes.Status200OK, contentType: "application/octet-stream")
 			.AllowAnonymous();
 
 		// isRelease stays nullable, so omitting it differs from sending false.
@@ -172,7 +172,7 @@ public sealed class UpdateApiModule : BaseApiModule
 					=> (await messenger.SendAsync(new AvailableAppsQuery(isRelease))).ToGetResult(context))
 			.WithName("UpdateGetAvailableApps")
 			.WithSummary("Permet d'obtenir les applications disponibles pour une nouvelle installation.")
-			.Produces(200)
+			.Produces(StatusCodes.Status200OK)
 			.AllowAnonymous();
 	}
 }
